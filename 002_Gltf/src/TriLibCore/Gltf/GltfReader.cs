@@ -877,7 +877,7 @@ namespace TriLibCore.Gltf {
                 }
 
                 var geometry = GetGeometry(geometryGroup, primitive.Material ?? 0, primitiveIndex);
-                var indices = this.ParseIndices(primitive, vertices.Count);
+                var indices = this.ParseIndices(primitive, vertices.Count - vertexBaseIndex);
 
                 switch (primitive.Mode) {
                     case glTFLoader2.Schema.MeshPrimitive.ModeEnum.LINES:

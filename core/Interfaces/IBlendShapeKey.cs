@@ -1,0 +1,9 @@
+namespace TriLibCore.Interfaces
+{
+    /// <summary>
+    /// A key of a blend shape.
+    /// </summary>
+    public interface IBlendShapeKey
+    {
+    }
+}
