@@ -202,9 +202,10 @@ namespace TriLibCore.Fbx
                             (values, i) => RightHandToLeftHandConverter.ConvertPoint(ToVector3(values, i)));
                         break;
                     case "LayerElementUV" when uvLayer < 4:
-                        var uvs = LoadLayerElement(layerElement, "UV", "UVIndex", 2, polygons, polygon => uvLayer == 0 ? polygon.UVsIndicesList : uvLayer == 1 ? polygon.UVsIndicesList2 : uvLayer == 2 ? polygon.UVsIndicesList3 : polygon.UVsIndicesList4,
+                        var layer = uvLayer++;
+                        var uvs = LoadLayerElement(layerElement, "UV", "UVIndex", 2, polygons, polygon => layer == 0 ? polygon.UVsIndicesList : layer == 1 ? polygon.UVsIndicesList2 : layer == 2 ? polygon.UVsIndicesList3 : polygon.UVsIndicesList4,
                             (values, i) => new Vector2(ToFloat(values[i]), ToFloat(values[i + 1])));
-                        switch (uvLayer++)
+                        switch (layer)
                         {
                             case 0:
                                 geometryGroup.UVsList = uvs;
