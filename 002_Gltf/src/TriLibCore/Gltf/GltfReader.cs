@@ -890,14 +890,14 @@ namespace TriLibCore.Gltf {
                         break;
                     default: {
                         var convertedIndices = new int[indices.Count];
-                        geometry.VertexData = new System.Collections.Generic.Dictionary<TriLibCore.General.VertexData, int>(indices.Count);
+                        geometry.VertexData = geometry.VertexData ?? new System.Collections.Generic.Dictionary<TriLibCore.General.VertexData, int>(indices.Count);
 
                         for (var index = 0; index < indices.Count; index++) {
                             var vertexDataIndex = GetVertexDataIndex(indices[index], geometryGroup, geometry, vertexBaseIndex, hasNormal, hasUv0, hasUv1, hasUv2, hasUv3, hasColor);
                             convertedIndices[indices.Count - index - 1] = vertexDataIndex;
                         }
 
-                        geometry.Indices = convertedIndices;
+                        geometry.Indices = geometry.Indices == null ? convertedIndices : System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(geometry.Indices, convertedIndices));
                     }
 
                         break;
