@@ -107,9 +107,9 @@ namespace TriLibCore.Gltf {
 
         private void PostProcessGltfModel(int index) {
             var gltfNode = this._gltf.Nodes[index];
-            var model = this._models[index];
 
-            if (gltfNode.Skin.HasValue) {
+            // Nodes that no scene reaches have no model.
+            if (gltfNode.Skin.HasValue && this._models.TryGetValue(index, out var model)) {
                 var skinDictionary = this._skins[gltfNode.Skin.Value];
                 var bones = new TriLibCore.Interfaces.IModel[skinDictionary.Count];
                 var bindPoses = new UnityEngine.Matrix4x4[skinDictionary.Count];
@@ -128,20 +128,18 @@ namespace TriLibCore.Gltf {
         }
 
         private System.Collections.Generic.Dictionary<int, UnityEngine.Matrix4x4> ConvertBindPoses(glTFLoader2.Schema.Skin gltfSkin) {
-            if (gltfSkin.InverseBindMatrices.HasValue) {
-                if (gltfSkin.Joints != null) {
-                    var skinDictionary = new System.Collections.Generic.Dictionary<int, UnityEngine.Matrix4x4>();
-                    var accessor = this._gltf.Accessors[gltfSkin.InverseBindMatrices.Value];
-                    var skinData = this.ConvertAccessorData<UnityEngine.Matrix4x4>(accessor, convertHand: true);
+            if (gltfSkin.Joints != null) {
+                var skinDictionary = new System.Collections.Generic.Dictionary<int, UnityEngine.Matrix4x4>();
+                // Without inverse bind matrices, each bind pose is the identity.
+                var skinData = gltfSkin.InverseBindMatrices.HasValue ? this.ConvertAccessorData<UnityEngine.Matrix4x4>(this._gltf.Accessors[gltfSkin.InverseBindMatrices.Value], convertHand: true) : null;
 
-                    for (var jointIndex = 0; jointIndex < gltfSkin.Joints.Length; jointIndex++) {
-                        var bindPose = skinData[jointIndex];
-                        var jointValue = gltfSkin.Joints[jointIndex];
-                        skinDictionary[jointValue] = bindPose;
-                    }
-
-                    return skinDictionary;
+                for (var jointIndex = 0; jointIndex < gltfSkin.Joints.Length; jointIndex++) {
+                    var bindPose = skinData == null ? UnityEngine.Matrix4x4.identity : skinData[jointIndex];
+                    var jointValue = gltfSkin.Joints[jointIndex];
+                    skinDictionary[jointValue] = bindPose;
                 }
+
+                return skinDictionary;
             }
 
             return null;
@@ -157,9 +155,10 @@ namespace TriLibCore.Gltf {
             };
 
             foreach (var gltfChannel in gltfAnimation.Channels) {
-                if (gltfChannel.Target.Node.HasValue) {
+                // Channels that target nodes no scene reaches are skipped.
+                if (gltfChannel.Target.Node.HasValue && this._models != null && this._models.TryGetValue(gltfChannel.Target.Node.Value, out var targetModel)) {
                     var animationCurveBinding = new TriLibCore.Interfaces.GenericAnimationCurveBinding {
-                        Model = this._models[gltfChannel.Target.Node.Value]
+                        Model = targetModel
                     };
                     var channelTargetType = gltfChannel.Target.Path;
                     var animationSampler = gltfAnimation.Samplers[gltfChannel.Sampler];
@@ -217,6 +216,12 @@ namespace TriLibCore.Gltf {
                                     endTangentX *= this.AssetLoaderContext.Options.ScaleFactor;
                                     endTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
                                     startTangentX *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    startTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    endTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    inTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    inTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    inTangentX *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    startTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
                                     endTangentX = -endTangentX;
                                     startTangentY = -startTangentY;
                                     endTangentZ = -endTangentZ;
@@ -405,7 +410,7 @@ namespace TriLibCore.Gltf {
                 return this._buffersData[0];
             }
 
-            using var stream = this.ReadExternalFile(filename);
+            using var stream = this.ReadExternalFile(System.Uri.UnescapeDataString(filename));
             byte[] data = new byte[stream.Length];
             ICSharpCode.SharpZipLib.Core.StreamUtils.ReadFully(stream, data);
             return data;
@@ -739,7 +744,7 @@ namespace TriLibCore.Gltf {
                     break;
                 case glTFLoader2.Schema.Accessor.ComponentTypeEnum.UNSIGNED_INT:
                     if (isFloat) {
-                        value = (float)System.BitConverter.ToInt32(bufferData, index) / uint.MaxValue;
+                        value = (float)System.BitConverter.ToUInt32(bufferData, index) / uint.MaxValue;
                     } else {
                         value = (int)System.BitConverter.ToUInt32(bufferData, index);
                     }
