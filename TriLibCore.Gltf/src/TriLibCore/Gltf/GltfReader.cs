@@ -183,62 +183,62 @@ namespace TriLibCore.Gltf {
                             var keyFramesZ = new UnityEngine.Keyframe[inputData.Count];
 
                             for (var i = 0; i < inputData.Count; i++) {
-                                float startTangentX, startTangentY, startTangentZ, endTangentX, endTangentY, endTangentZ, inTangentX, inTangentY, inTangentZ;
+                                float valueX, valueY, valueZ, inTangentX, inTangentY, inTangentZ, outTangentX, outTangentY, outTangentZ;
 
                                 if (animationSampler.Interpolation == glTFLoader2.Schema.AnimationSampler.InterpolationEnum.CUBICSPLINE) {
                                     var iStride = i * 9;
 
-                                    startTangentY = outputData[iStride];
-                                    endTangentX = outputData[iStride + 3];
-                                    endTangentZ = outputData[iStride + 6];
+                                    inTangentX = outputData[iStride];
+                                    valueX = outputData[iStride + 3];
+                                    outTangentX = outputData[iStride + 6];
                                     
                                     inTangentY = outputData[iStride + 1];
-                                    endTangentY = outputData[iStride + 3 + 1];
-                                    inTangentZ = outputData[iStride + 6 + 1];
+                                    valueY = outputData[iStride + 3 + 1];
+                                    outTangentY = outputData[iStride + 6 + 1];
                                     
-                                    inTangentX = outputData[iStride + 2];
-                                    startTangentX = outputData[iStride + 3 + 2];
-                                    startTangentZ = outputData[iStride + 6 + 2];
+                                    inTangentZ = outputData[iStride + 2];
+                                    valueZ = outputData[iStride + 3 + 2];
+                                    outTangentZ = outputData[iStride + 6 + 2];
                                 } else {
                                     var iStride = i * 3;
-                                    startTangentY = 0f;
-                                    endTangentX = outputData[iStride];
-                                    endTangentZ = 0f;
-                                    inTangentY = 0f;
-                                    endTangentY = outputData[iStride + 1];
-                                    inTangentZ = 0f;
                                     inTangentX = 0f;
-                                    startTangentX = outputData[iStride + 2];
-                                    startTangentZ = 0f;
+                                    valueX = outputData[iStride];
+                                    outTangentX = 0f;
+                                    inTangentY = 0f;
+                                    valueY = outputData[iStride + 1];
+                                    outTangentY = 0f;
+                                    inTangentZ = 0f;
+                                    valueZ = outputData[iStride + 2];
+                                    outTangentZ = 0f;
                                 }
 
                                 if (channelTargetType == glTFLoader2.Schema.AnimationChannelTarget.PathEnum.translation) {
-                                    endTangentX *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    endTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    startTangentX *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    startTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    endTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    inTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    inTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    valueX *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    valueY *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    valueZ *= this.AssetLoaderContext.Options.ScaleFactor;
                                     inTangentX *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    startTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
-                                    endTangentX = -endTangentX;
-                                    startTangentY = -startTangentY;
-                                    endTangentZ = -endTangentZ;
+                                    outTangentX *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    inTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    outTangentY *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    inTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    outTangentZ *= this.AssetLoaderContext.Options.ScaleFactor;
+                                    valueX = -valueX;
+                                    inTangentX = -inTangentX;
+                                    outTangentX = -outTangentX;
                                 }
 
                                 var time = inputData[i];
-                                keyFramesX[i].value = endTangentX;
-                                keyFramesX[i].inTangent = startTangentY;
-                                keyFramesX[i].outTangent = endTangentZ;
+                                keyFramesX[i].value = valueX;
+                                keyFramesX[i].inTangent = inTangentX;
+                                keyFramesX[i].outTangent = outTangentX;
                                 keyFramesX[i].time = time;
-                                keyFramesY[i].value = endTangentY;
+                                keyFramesY[i].value = valueY;
                                 keyFramesY[i].inTangent = inTangentY;
-                                keyFramesY[i].outTangent = inTangentZ;
+                                keyFramesY[i].outTangent = outTangentY;
                                 keyFramesY[i].time = time;
-                                keyFramesZ[i].value = startTangentX;
-                                keyFramesZ[i].inTangent = inTangentX;
-                                keyFramesZ[i].outTangent = startTangentZ;
+                                keyFramesZ[i].value = valueZ;
+                                keyFramesZ[i].inTangent = inTangentZ;
+                                keyFramesZ[i].outTangent = outTangentZ;
                                 keyFramesZ[i].time = time;
                             }
 
@@ -267,69 +267,69 @@ namespace TriLibCore.Gltf {
                             var keyFramesW = new UnityEngine.Keyframe[inputData.Count];
 
                             for (var i = 0; i < inputData.Count; i++) {
-                                float startTangentX, startTangentY, startTangentZ, startTangentW, endTangentX, endTangentY, endTangentZ, endTangentW, inTangentX, inTangentY, inTangentZ, inTangentW;
+                                float valueX, valueY, valueZ, valueW, inTangentX, inTangentY, inTangentZ, inTangentW, outTangentX, outTangentY, outTangentZ, outTangentW;
 
                                 if (animationSampler.Interpolation == glTFLoader2.Schema.AnimationSampler.InterpolationEnum.CUBICSPLINE) {
                                     int iStride = i * 12;
 
-                                    startTangentY = outputData[iStride];
-                                    endTangentX = outputData[iStride + 4];
-                                    startTangentZ = outputData[iStride + 8];
+                                    inTangentX = outputData[iStride];
+                                    valueX = outputData[iStride + 4];
+                                    outTangentX = outputData[iStride + 8];
                                     
                                     inTangentY = outputData[iStride + 1];
-                                    endTangentY = outputData[iStride + 4 + 1];
-                                    inTangentZ = outputData[iStride + 8 + 1];
+                                    valueY = outputData[iStride + 4 + 1];
+                                    outTangentY = outputData[iStride + 8 + 1];
                                     
-                                    inTangentX = outputData[iStride + 2];
-                                    startTangentX = outputData[iStride + 4 + 2];
-                                    endTangentZ = outputData[iStride + 8 + 2];
+                                    inTangentZ = outputData[iStride + 2];
+                                    valueZ = outputData[iStride + 4 + 2];
+                                    outTangentZ = outputData[iStride + 8 + 2];
                                     
-                                    startTangentW = outputData[iStride + 3];
-                                    endTangentW = outputData[iStride + 4 + 3];
-                                    inTangentW = outputData[iStride + 8 + 3];
+                                    inTangentW = outputData[iStride + 3];
+                                    valueW = outputData[iStride + 4 + 3];
+                                    outTangentW = outputData[iStride + 8 + 3];
                                 } else {
                                     var iStride = i * 4;
                                     
-                                    startTangentY = 0f;
-                                    endTangentX = outputData[iStride];
-                                    startTangentZ = 0f;
+                                    inTangentX = 0f;
+                                    valueX = outputData[iStride];
+                                    outTangentX = 0f;
                                     
                                     inTangentY = 0f;
-                                    endTangentY = outputData[iStride + 1];
+                                    valueY = outputData[iStride + 1];
+                                    outTangentY = 0f;
+                                    
                                     inTangentZ = 0f;
+                                    valueZ = outputData[iStride + 2];
+                                    outTangentZ = 0f;
                                     
-                                    inTangentX = 0f;
-                                    startTangentX = outputData[iStride + 2];
-                                    endTangentZ = 0f;
-                                    
-                                    startTangentW = 0f;
-                                    endTangentW = outputData[iStride + 3];
                                     inTangentW = 0f;
+                                    valueW = outputData[iStride + 3];
+                                    outTangentW = 0f;
                                 }
 
-                                endTangentY = -endTangentY;
+                                valueY = -valueY;
                                 inTangentY = -inTangentY;
-                                startTangentX = -startTangentX;
-                                inTangentX = -inTangentX;
+                                valueZ = -valueZ;
                                 inTangentZ = -inTangentZ;
-                                endTangentZ = -endTangentZ;
+                                outTangentY = -outTangentY;
+                                outTangentZ = -outTangentZ;
 
                                 var time = inputData[i];
-                                keyFramesX[i].value = endTangentX;
-                                keyFramesX[i].inTangent = startTangentY;
-                                keyFramesX[i].outTangent = startTangentZ;
+                                keyFramesX[i].value = valueX;
+                                keyFramesX[i].inTangent = inTangentX;
+                                keyFramesX[i].outTangent = outTangentX;
                                 keyFramesX[i].time = time;
-                                keyFramesY[i].value = endTangentY;
+                                keyFramesY[i].value = valueY;
                                 keyFramesY[i].inTangent = inTangentY;
-                                keyFramesY[i].outTangent = inTangentZ;
+                                keyFramesY[i].outTangent = outTangentY;
                                 keyFramesY[i].time = time;
-                                keyFramesZ[i].value = startTangentX;
-                                keyFramesZ[i].inTangent = inTangentX;
-                                keyFramesZ[i].outTangent = endTangentZ;
+                                keyFramesZ[i].value = valueZ;
+                                keyFramesZ[i].inTangent = inTangentZ;
+                                keyFramesZ[i].outTangent = outTangentZ;
                                 keyFramesZ[i].time = time;
-                                keyFramesW[i].value = endTangentW;
-                                keyFramesW[i].inTangent = startTangentW;
-                                keyFramesW[i].outTangent = inTangentW;
+                                keyFramesW[i].value = valueW;
+                                keyFramesW[i].inTangent = inTangentW;
+                                keyFramesW[i].outTangent = outTangentW;
                                 keyFramesW[i].time = time;
                             }
 
