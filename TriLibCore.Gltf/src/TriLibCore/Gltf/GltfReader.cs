@@ -29,7 +29,6 @@ namespace TriLibCore.Gltf {
         private TriLibCore.Interfaces.IModel ParseModel(System.IO.Stream stream) {
             this._stream = stream;
             this._gltf = glTFLoader2.Interface.LoadModel(this._stream);
-            TriLibCore.Interfaces.IModel result;
 
             if (this._gltf.Buffers != null) {
                 // Convert Buffers
@@ -45,8 +44,7 @@ namespace TriLibCore.Gltf {
                 this._textures = new TriLibCore.Interfaces.ITexture[this._gltf.Textures.Length];
 
                 for (var textureIndex = 0; textureIndex < this._gltf.Textures.Length; textureIndex++) {
-                    var gltfTexture = this.ConvertTexture(textureIndex);
-                    this._textures[textureIndex] = gltfTexture;
+                    this._textures[textureIndex] = this.ConvertTexture(textureIndex);
                 }
             }
 
@@ -55,8 +53,7 @@ namespace TriLibCore.Gltf {
                 this._materials = new TriLibCore.Interfaces.IMaterial[this._gltf.Materials.Length];
 
                 for (var materialIndex = 0; materialIndex < this._gltf.Materials.Length; materialIndex++) {
-                    var gltfMaterial = this.ConvertMaterial(materialIndex);
-                    this._materials[materialIndex] = gltfMaterial;
+                    this._materials[materialIndex] = this.ConvertMaterial(materialIndex);
                 }
             }
 
@@ -64,10 +61,8 @@ namespace TriLibCore.Gltf {
                 this._skins = new System.Collections.Generic.Dictionary<int, UnityEngine.Matrix4x4>[this._gltf.Skins.Length];
 
                 for (var skinIndex = 0; skinIndex < this._gltf.Skins.Length; skinIndex++) {
-                    var gltfSkin = this._gltf.Skins[skinIndex];
                     // Convert Skins
-                    var skinBindPoses = this.ConvertBindPoses(gltfSkin);
-                    this._skins[skinIndex] = skinBindPoses;
+                    this._skins[skinIndex] = this.ConvertBindPoses(this._gltf.Skins[skinIndex]);
                 }
             }
 
@@ -80,8 +75,7 @@ namespace TriLibCore.Gltf {
                 gltfModel.Children = new TriLibCore.Interfaces.IModel[this._gltf.Scenes.Length];
 
                 for (var sceneIndex = 0; sceneIndex < this._gltf.Scenes.Length; sceneIndex++) {
-                    var gltfScene = this.ConvertScene(sceneIndex);
-                    gltfModel.Children[sceneIndex] = gltfScene;
+                    gltfModel.Children[sceneIndex] = this.ConvertScene(sceneIndex);
                 }
 
                 if (this._gltf.Nodes != null) {
@@ -95,14 +89,12 @@ namespace TriLibCore.Gltf {
                 gltfModel.Animations = new TriLibCore.Interfaces.IAnimation[this._gltf.Animations.Length];
 
                 for (var animationIndex = 0; animationIndex < this._gltf.Animations.Length; animationIndex++) {
-                    var gltfAnimation = this.ConvertAnimation(animationIndex);
-                    gltfModel.Animations[animationIndex] = gltfAnimation;
+                    gltfModel.Animations[animationIndex] = this.ConvertAnimation(animationIndex);
                 }
             }
 
-            result = gltfModel;
             this._stream.Close();
-            return result;
+            return gltfModel;
         }
 
         private void PostProcessGltfModel(int index) {
@@ -113,13 +105,12 @@ namespace TriLibCore.Gltf {
                 var skinDictionary = this._skins[gltfNode.Skin.Value];
                 var bones = new TriLibCore.Interfaces.IModel[skinDictionary.Count];
                 var bindPoses = new UnityEngine.Matrix4x4[skinDictionary.Count];
-                var newSkinIndex = 0;
+                var boneIndex = 0;
 
                 foreach (var skinDictionaryEntry in skinDictionary) {
-                    var bone = this._models[skinDictionaryEntry.Key];
-                    bones[newSkinIndex] = bone;
-                    bindPoses[newSkinIndex] = skinDictionaryEntry.Value;
-                    newSkinIndex++;
+                    bones[boneIndex] = this._models[skinDictionaryEntry.Key];
+                    bindPoses[boneIndex] = skinDictionaryEntry.Value;
+                    boneIndex++;
                 }
 
                 model.Bones = bones;
@@ -469,9 +460,7 @@ namespace TriLibCore.Gltf {
                 model.Children = new TriLibCore.Interfaces.IModel[gltfNode.Children.Length];
 
                 for (var nodeChildrenIndex = 0; nodeChildrenIndex < gltfNode.Children.Length; nodeChildrenIndex++) {
-                    var nodeChildValue = gltfNode.Children[nodeChildrenIndex];
-                    var modelChild = this.ConvertModel(nodeChildValue);
-                    model.Children[nodeChildrenIndex] = modelChild;
+                    model.Children[nodeChildrenIndex] = this.ConvertModel(gltfNode.Children[nodeChildrenIndex]);
                 }
             }
             
@@ -708,7 +697,7 @@ namespace TriLibCore.Gltf {
             switch (accessor.ComponentType) {
                 case glTFLoader2.Schema.Accessor.ComponentTypeEnum.BYTE:
                     if (isFloat) {
-                        value = (float)System.Math.Max(((sbyte)bufferData[index]) / 127.0f, -1.0f);
+                        value = System.Math.Max((float)(sbyte)bufferData[index] / sbyte.MaxValue, -1.0f);
                     } else {
                         value = (int)(sbyte)bufferData[index];
                     }
@@ -726,7 +715,7 @@ namespace TriLibCore.Gltf {
                     break;
                 case glTFLoader2.Schema.Accessor.ComponentTypeEnum.SHORT:
                     if (isFloat) {
-                        value = (float)System.Math.Max(System.BitConverter.ToInt16(bufferData, index) / 32767.0f, -1.0f);
+                        value = System.Math.Max((float)System.BitConverter.ToInt16(bufferData, index) / short.MaxValue, -1.0f);
                     } else {
                         value = (int)System.BitConverter.ToInt16(bufferData, index);
                     }
@@ -780,10 +769,10 @@ namespace TriLibCore.Gltf {
             var mesh = this._gltf.Meshes[meshIndex];
             var vertices = new System.Collections.Generic.List<UnityEngine.Vector3>();
             var normalsList = new System.Collections.Generic.List<UnityEngine.Vector3>();
-            var uVsList = new System.Collections.Generic.List<UnityEngine.Vector2>();
-            var uVsList2 = new System.Collections.Generic.List<UnityEngine.Vector2>();
-            var uVsList3 = new System.Collections.Generic.List<UnityEngine.Vector2>();
-            var uVsList4 = new System.Collections.Generic.List<UnityEngine.Vector2>();
+            var uvsList = new System.Collections.Generic.List<UnityEngine.Vector2>();
+            var uvsList2 = new System.Collections.Generic.List<UnityEngine.Vector2>();
+            var uvsList3 = new System.Collections.Generic.List<UnityEngine.Vector2>();
+            var uvsList4 = new System.Collections.Generic.List<UnityEngine.Vector2>();
             var colorsList = new System.Collections.Generic.List<UnityEngine.Color>();
             System.Collections.Generic.IDictionary<int, System.Collections.Generic.IList<TriLibCore.General.BoneWeight1>> boneWeights = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.IList<TriLibCore.General.BoneWeight1>>();
 
@@ -791,10 +780,10 @@ namespace TriLibCore.Gltf {
                 Name = mesh.Name,
                 Vertices = vertices,
                 NormalsList = normalsList,
-                UVsList = uVsList,
-                UVsList2 = uVsList2,
-                UVsList3 = uVsList3,
-                UVsList4 = uVsList4,
+                UVsList = uvsList,
+                UVsList2 = uvsList2,
+                UVsList3 = uvsList3,
+                UVsList4 = uvsList4,
                 ColorsList = colorsList,
                 BoneWeightsDictionary = boneWeights
             };
@@ -823,7 +812,7 @@ namespace TriLibCore.Gltf {
 
                 if (primitive.Attributes.TryGetValue("TEXCOORD_0", out var uv0AccessorIndex)) {
                     var accessor = this._gltf.Accessors[uv0AccessorIndex];
-                    uVsList.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
+                    uvsList.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
                     hasUv0 = true;
                 }
 
@@ -831,7 +820,7 @@ namespace TriLibCore.Gltf {
 
                 if (primitive.Attributes.TryGetValue("TEXCOORD_1", out var uv1AccessorIndex)) {
                     var accessor = this._gltf.Accessors[uv1AccessorIndex];
-                    uVsList2.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
+                    uvsList2.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
                     hasUv1 = true;
                 }
 
@@ -839,7 +828,7 @@ namespace TriLibCore.Gltf {
 
                 if (primitive.Attributes.TryGetValue("TEXCOORD_2", out var uv2AccessorIndex)) {
                     var accessor = this._gltf.Accessors[uv2AccessorIndex];
-                    uVsList3.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
+                    uvsList3.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
                     hasUv2 = true;
                 }
 
@@ -847,7 +836,7 @@ namespace TriLibCore.Gltf {
 
                 if (primitive.Attributes.TryGetValue("TEXCOORD_3", out var uv3AccessorIndex)) {
                     var accessor = this._gltf.Accessors[uv3AccessorIndex];
-                    uVsList4.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
+                    uvsList4.AddRange(this.ConvertAccessorData<UnityEngine.Vector2>(accessor, invertY: true));
                     hasUv3 = true;
                 }
 
@@ -954,14 +943,14 @@ namespace TriLibCore.Gltf {
         }
 
         private static TriLibCore.Interfaces.GenericGeometry GetGeometry(GltfGeometryGroup geometryGroup, int material, int index) {
-            var geometryTri = material * 32767;
+            var geometryKey = material * 32767;
 
-            if (!geometryGroup.GeometriesDictionary.TryGetValue(geometryTri, out var geometry)) {
+            if (!geometryGroup.GeometriesDictionary.TryGetValue(geometryKey, out var geometry)) {
                 geometry = new TriLibCore.Interfaces.GenericGeometry {
                     MaterialIndex = material
                 };
 
-                geometryGroup.GeometriesDictionary.Add(geometryTri, geometry);
+                geometryGroup.GeometriesDictionary.Add(geometryKey, geometry);
             }
 
             return (TriLibCore.Interfaces.GenericGeometry)geometry;
@@ -987,14 +976,11 @@ namespace TriLibCore.Gltf {
         }
 
         private UnityEngine.Vector3 TransformVector(UnityEngine.Vector3 vertex) {
-            vertex *= this.AssetLoaderContext.Options.ScaleFactor;
-            vertex = TriLibCore.Utils.RightHandToLeftHandConverter.ConvertPoint(vertex);
-            return vertex;
+            return TriLibCore.Utils.RightHandToLeftHandConverter.ConvertPoint(vertex * this.AssetLoaderContext.Options.ScaleFactor);
         }
 
         private UnityEngine.Quaternion TransformQuaternion(UnityEngine.Quaternion quaternion) {
-            quaternion = TriLibCore.Utils.RightHandToLeftHandConverter.ConvertRotation(quaternion);
-            return quaternion;
+            return TriLibCore.Utils.RightHandToLeftHandConverter.ConvertRotation(quaternion);
         }
     }
 }
