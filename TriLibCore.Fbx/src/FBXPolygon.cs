@@ -91,18 +91,18 @@ namespace TriLibCore.Fbx
         /// <summary>
         /// Creates an empty FBXPolygon with a custom size.
         /// </summary>
-        /// <param name="numVerticesIndex">The polygon size.</param>
-        public FBXPolygon(int numVerticesIndex)
+        /// <param name="verticesCount">The polygon size.</param>
+        public FBXPolygon(int verticesCount)
         {
             // Capacity only; this constructor leaves every list empty for the caller to fill.
-            VertexIndices = new List<int>(numVerticesIndex);
-            _polygonIndices = new List<int>(numVerticesIndex);
-            NormalsIndicesList = new List<int>(numVerticesIndex);
-            UVsIndicesList = new List<int>(numVerticesIndex);
-            UVsIndicesList2 = new List<int>(numVerticesIndex);
-            UVsIndicesList3 = new List<int>(numVerticesIndex);
-            UVsIndicesList4 = new List<int>(numVerticesIndex);
-            ColorIndicesList = new List<int>(numVerticesIndex);
+            VertexIndices = new List<int>(verticesCount);
+            _polygonIndices = new List<int>(verticesCount);
+            NormalsIndicesList = new List<int>(verticesCount);
+            UVsIndicesList = new List<int>(verticesCount);
+            UVsIndicesList2 = new List<int>(verticesCount);
+            UVsIndicesList3 = new List<int>(verticesCount);
+            UVsIndicesList4 = new List<int>(verticesCount);
+            ColorIndicesList = new List<int>(verticesCount);
         }
 
         /// <summary>

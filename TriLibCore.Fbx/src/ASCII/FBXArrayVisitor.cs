@@ -23,8 +23,8 @@ namespace TriLibCore.Fbx.ASCII
             {
                 var nameNode = context.IDENTIFIER();
                 var name = nameNode != null ? nameNode.GetText() : "unnamed";
-                var propertyVisitor = new FBXPropertiesVisitor(_processor, _nodesCounter);
-                var properties = context.dataList() != null ? propertyVisitor.Visit(context.dataList()) : default(FBXProperties);
+                var propertiesVisitor = new FBXPropertiesVisitor(_processor, _nodesCounter);
+                var properties = context.dataList() != null ? propertiesVisitor.Visit(context.dataList()) : default(FBXProperties);
                 var node = new FBXNode(_processor, name, properties, 0);
                 return new FBXNodeResult(_processor.AddNode(node), 0);
             }

@@ -45,8 +45,8 @@ namespace TriLibCore.Fbx.ASCII
         /// </summary>
         public override FBXNodeResult VisitNodeList(FbxParser.NodeListContext context)
         {
-            var valueIndex = -1;
-            var lastValueIndex = -1;
+            var firstNodeIndex = -1;
+            var lastNodeIndex = -1;
             var nodes = context.node();
             var arrays = context.array();
             if (nodes.Length != 0)
@@ -55,43 +55,43 @@ namespace TriLibCore.Fbx.ASCII
                 for (var i = 0; i < nodes.Length; i++)
                 {
                     var result = nodeVisitor.Visit(nodes[i]);
-                    // In the counting pass every index is -1, so valueIndex and lastValueIndex
+                    // In the counting pass every index is -1, so firstNodeIndex and lastNodeIndex
                     // stay -1 and Nodes is never read.
-                    if (valueIndex < 0)
+                    if (firstNodeIndex < 0)
                     {
-                        valueIndex = result.NodeIndex;
+                        firstNodeIndex = result.NodeIndex;
                     }
-                    if (lastValueIndex >= 0)
+                    if (lastNodeIndex >= 0)
                     {
                         // The node is copied out, changed and written back, because changing the
                         // copy alone would not update the stored entry.
-                        var previousValue = _processor.Nodes[lastValueIndex];
-                        previousValue.NextNodeIndex = result.NodeIndex;
-                        _processor.Nodes[lastValueIndex] = previousValue;
+                        var previousNode = _processor.Nodes[lastNodeIndex];
+                        previousNode.NextNodeIndex = result.NodeIndex;
+                        _processor.Nodes[lastNodeIndex] = previousNode;
                     }
-                    lastValueIndex = result.NodeIndex;
+                    lastNodeIndex = result.NodeIndex;
                 }
             }
             if (arrays.Length != 0)
             {
-                var propertyVisitor = new FBXArrayVisitor(_processor, _nodesCounter);
+                var arrayVisitor = new FBXArrayVisitor(_processor, _nodesCounter);
                 for (var i = 0; i < arrays.Length; i++)
                 {
-                    var result = propertyVisitor.Visit(arrays[i]);
-                    if (valueIndex < 0)
+                    var result = arrayVisitor.Visit(arrays[i]);
+                    if (firstNodeIndex < 0)
                     {
-                        valueIndex = result.NodeIndex;
+                        firstNodeIndex = result.NodeIndex;
                     }
-                    if (lastValueIndex >= 0)
+                    if (lastNodeIndex >= 0)
                     {
-                        var previousValue = _processor.Nodes[lastValueIndex];
-                        previousValue.NextNodeIndex = result.NodeIndex;
-                        _processor.Nodes[lastValueIndex] = previousValue;
+                        var previousNode = _processor.Nodes[lastNodeIndex];
+                        previousNode.NextNodeIndex = result.NodeIndex;
+                        _processor.Nodes[lastNodeIndex] = previousNode;
                     }
-                    lastValueIndex = result.NodeIndex;
+                    lastNodeIndex = result.NodeIndex;
                 }
             }
-            return new FBXNodeResult(valueIndex, arrays.Length + nodes.Length);
+            return new FBXNodeResult(firstNodeIndex, arrays.Length + nodes.Length);
         }
     }
 }

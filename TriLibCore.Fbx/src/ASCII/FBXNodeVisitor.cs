@@ -49,16 +49,16 @@ namespace TriLibCore.Fbx.ASCII
                 var properties = dataList != null ? propertiesVisitor.Visit(dataList) : default;
                 // Children are added to the processor before this node, so FirstNodeIndex points
                 // at an earlier index; a node with no children gets -1.
-                var nextNodeRef = nodeList != null
+                var childrenResult = nodeList != null
                     ? nodeListVisitor.Visit(nodeList)
                     : new FBXNodeResult(-1, 0);
-                var fbxNode = new FBXNode(_processor, nodeName, properties, nextNodeRef.NodesCount)
+                var fbxNode = new FBXNode(_processor, nodeName, properties, childrenResult.NodesCount)
                 {
-                    FirstNodeIndex = nextNodeRef.NodeIndex
+                    FirstNodeIndex = childrenResult.NodeIndex
                 };
                 // The returned index is the one AddNode gives this node; the count is its child
                 // count.
-                return new FBXNodeResult(_processor.AddNode(fbxNode), nextNodeRef.NodesCount);
+                return new FBXNodeResult(_processor.AddNode(fbxNode), childrenResult.NodesCount);
             }
         }
     }
