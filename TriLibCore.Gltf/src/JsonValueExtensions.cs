@@ -6,8 +6,7 @@ public static class JsonValueExtensions
     {
         // bool.TryParse accepts only "true" or "false", ignoring case and surrounding whitespace;
         // on failure it sets outValue to false.
-        var result = bool.TryParse(temporaryString.GetString(value), out outValue);
-        return result;
+        return bool.TryParse(temporaryString.GetString(value), out outValue);
     }
 
     public static bool TryGetChildValueAsBool(this JsonValue value, long fieldName, out bool outValue, TriLibCore.Gltf.TemporaryString temporaryString, bool defaultValue = false)
