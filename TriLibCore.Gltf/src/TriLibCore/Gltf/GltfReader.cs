@@ -362,8 +362,8 @@ namespace TriLibCore.Gltf {
             };
         }
 
-        private GltfModel ConvertScene(int i) {
-            var scene = this._gltf.Scenes[i];
+        private GltfModel ConvertScene(int sceneIndex) {
+            var scene = this._gltf.Scenes[sceneIndex];
 
             var model = new GltfModel {
                 Name = scene.Name,
@@ -527,7 +527,7 @@ namespace TriLibCore.Gltf {
                 result.Capacity = (int)capacity;
 
                 if (rawData) {
-                    for (var count = 0; count < accessor.Count; count++) {
+                    for (var elementIndex = 0; elementIndex < accessor.Count; elementIndex++) {
                         var start = index;
 
                         for (var valueIndex = 0; valueIndex < valuesPerAccessor; valueIndex++) {
@@ -539,7 +539,7 @@ namespace TriLibCore.Gltf {
                         }
                     }
                 } else {
-                    for (var count = 0; count < accessor.Count; count++) {
+                    for (var elementIndex = 0; elementIndex < accessor.Count; elementIndex++) {
                         var start = index;
 
                         switch (accessor.Type) {
@@ -690,7 +690,7 @@ namespace TriLibCore.Gltf {
             }
         }
 
-        private T ReadAccessorElement<T>(byte[] bufferData, glTFLoader2.Schema.Accessor accessor, ref int index, int elementIndex) where T : struct {
+        private T ReadAccessorElement<T>(byte[] bufferData, glTFLoader2.Schema.Accessor accessor, ref int index, int componentIndex) where T : struct {
             var isFloat = typeof(T) == typeof(float);
             object value;
 
@@ -748,17 +748,17 @@ namespace TriLibCore.Gltf {
 
             if (accessor.ShouldSerializeMin()) {
                 if (isFloat) {
-                    value = UnityEngine.Mathf.Max((float)value, accessor.Min[elementIndex]);
+                    value = UnityEngine.Mathf.Max((float)value, accessor.Min[componentIndex]);
                 } else {
-                    value = UnityEngine.Mathf.Max((int)value, (int)accessor.Min[elementIndex]);
+                    value = UnityEngine.Mathf.Max((int)value, (int)accessor.Min[componentIndex]);
                 }
             }
 
             if (accessor.ShouldSerializeMax()) {
                 if (isFloat) {
-                    value = UnityEngine.Mathf.Min((float)value, accessor.Max[elementIndex]);
+                    value = UnityEngine.Mathf.Min((float)value, accessor.Max[componentIndex]);
                 } else {
-                    value = UnityEngine.Mathf.Min((int)value, (int)accessor.Max[elementIndex]);
+                    value = UnityEngine.Mathf.Min((int)value, (int)accessor.Max[componentIndex]);
                 }
             }
 
@@ -854,19 +854,19 @@ namespace TriLibCore.Gltf {
                     var weightsAccessor = this._gltf.Accessors[weightsAccessorIndex];
                     var weights = this.ConvertAccessorData<UnityEngine.Vector4>(weightsAccessor);
 
-                    for (var count = 0; count < joints.Count; count++) {
+                    for (var vertexIndex = 0; vertexIndex < joints.Count; vertexIndex++) {
                         var boneWeightList = new TriLibCore.General.BoneWeight1[4];
 
                         for (var boneIndex = 0; boneIndex < 4; boneIndex++) {
                             var boneWeight = new TriLibCore.General.BoneWeight1 {
-                                Index = joints[count][boneIndex],
-                                Weight = weights[count][boneIndex]
+                                Index = joints[vertexIndex][boneIndex],
+                                Weight = weights[vertexIndex][boneIndex]
                             };
 
                             boneWeightList[boneIndex] = boneWeight;
                         }
 
-                        boneWeights[vertexBaseIndex + count] = boneWeightList;
+                        boneWeights[vertexBaseIndex + vertexIndex] = boneWeightList;
                     }
                 }
 
